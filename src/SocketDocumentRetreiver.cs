@@ -1,0 +1,22 @@
+using Finkit.ManicTime.Shared.Logging;
+
+using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
+
+
+namespace Plugins.Socket
+{
+    public class SocketDocumentRetreiver : IDocumentRetreiver
+    {
+        private DocumentSocketServer _documentSocketServer;
+
+        public SocketDocumentRetreiver()
+        {
+            _documentSocketServer = new ();
+        }  
+
+        public DocumentInfo GetDocument(ApplicationInfo application)
+        {
+            return DocumentSocketServer.GetDocument(application.ProcessName, application.ProcessId);
+        }
+    }
+}

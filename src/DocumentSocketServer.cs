@@ -202,7 +202,7 @@ namespace Plugins.Socket
         {
         }
 
-        protected override void OnError(ErrorEventArgs e)
+        protected override void OnError(WebSocketSharp.ErrorEventArgs e)
         {
         }
     }

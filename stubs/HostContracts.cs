@@ -50,7 +50,6 @@ namespace ManicTime.Client.Tracker.EventTracking.Handlers.StatusTracking
 
     public enum ApplicationStatusPriority { Normal, High }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public class ApplicationStatusProviderAttribute : Attribute
     {
         public ApplicationStatusPriority ApplicationStatusPriority { get; set; }

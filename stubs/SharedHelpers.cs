@@ -28,12 +28,7 @@ namespace Finkit.ManicTime.Shared
         {
             if (key is null || !_items.TryGetValue(key, out var item))
                 return default;
-            if (_enableExpiration && DateTime.UtcNow - item.Added > _maxAge)
-            {
-                _items.TryRemove(key, out _);
-                return default;
-            }
-            return item.Value;
+            return _enableExpiration && DateTime.UtcNow - item.Added > _maxAge ? default : item.Value;
         }
     }
 }

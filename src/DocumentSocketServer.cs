@@ -46,7 +46,7 @@ namespace Plugins.Socket
             var timer = new System.Timers.Timer
             {
                 AutoReset = true,
-                Interval = Constants.FlashPeopertyCheckInterval,
+                Interval = Constants.FlashPropertyCheckInterval,
             };
             timer.Elapsed += OnTimedEvent;
             timer.Start();

@@ -71,7 +71,7 @@ namespace Plugins.Socket
         {
             if (message.DocumentType is null)
             {
-                return GetServerDocument(message);
+                return GetUrlDocument(message);
             }
             string documentType = message.DocumentType;
             string documentName = message.DocumentName ?? GetUrlOrFile(message.Document, documentType);
@@ -91,18 +91,12 @@ namespace Plugins.Socket
             };
         }
 
-        private static DocumentInfo GetServerDocument(BrowserMessage message)
+        private static DocumentInfo GetUrlDocument(BrowserMessage message)
         {
-            var result = message;
+            message.DocumentType = Constants.DocumentUrlType;
+            message.Document = message.Url;
 
-            DocumentInfo info;
-
-            result.DocumentType = Constants.DocumentUrlType;
-            result.Document = message.Url;
-
-            info = GetDocument(message);
-
-            return info;
+            return GetDocument(message);
         }
 
         static string GetUrlOrFile(string name, string documentType)

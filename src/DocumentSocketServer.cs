@@ -145,8 +145,8 @@ namespace Plugins.Socket
             var message = DocumentCacheById.GetValueOrDefault(processId);
             if (message is null)
             {
-                var mapProcessNames = _mapProcessNames.GetValueOrDefault(processName.ToLower())?.ToLower() ?? processName.ToLower();
-                message = DocumentCacheByProcessName.GetValueOrDefault(mapProcessNames);
+                var mappedProcessName = _mapProcessNames.GetValueOrDefault(processName.ToLower())?.ToLower() ?? processName.ToLower();
+                message = DocumentCacheByProcessName.GetValueOrDefault(mappedProcessName);
             }
 
             return message;
